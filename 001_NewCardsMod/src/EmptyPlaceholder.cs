@@ -1,0 +1,7 @@
+/// <summary>
+/// Declares an empty public class with only a parameterless constructor.
+/// </summary>
+public class EmptyPlaceholder
+{
+    public EmptyPlaceholder(){}
+}
