@@ -40,6 +40,7 @@ namespace NewCardsMod
         public static SpecialTriggeredAbility BoneSnakeID;
         public static SpecialTriggeredAbility PhantomStrikeSpecialID;
         public static SpecialTriggeredAbility CreateCardOnDeathID;
+        public static SpecialTriggeredAbility GainHealthOnKillID;
 
         /// <summary>
         /// Challenge ids read by the starter-deck patches when a run starts; they are assigned in
@@ -86,10 +87,12 @@ namespace NewCardsMod
             addProcessAnts();
             addFrenziedRoarPower();
             addSwamper();
+            addBloodGuzzler();
             AddNirvana();
             AddBoneSnake();
             addPhantomStrikeSpecial();
             addCreateCardOnDeath();
+            addGainHealthOnKill();
             addChallengeTigerMode();
         }
         /// <summary>
@@ -797,6 +800,15 @@ namespace NewCardsMod
             SpecialTriggeredAbility createCardOnDeath = SpecialTriggeredAbilityManager.Add("NewCards", "CreateCardOnDeath", typeof(CreateCardOnDeath)).Id;
             
             CreateCardOnDeathID = createCardOnDeath;
+        }
+        /// <summary>
+        /// Same registration for the GainHealthOnKill behaviour type.
+        /// </summary>
+        private void addGainHealthOnKill()
+        {
+            SpecialTriggeredAbility gainHealthOnKill = SpecialTriggeredAbilityManager.Add("NewCards", "GainHealthOnKill", typeof(GainHealthOnKill)).Id;
+            
+            GainHealthOnKillID = gainHealthOnKill;
         }
 
         /// <summary>
