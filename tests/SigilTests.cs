@@ -50,4 +50,60 @@ public class SigilTests
         Game.Run(Singleton<TurnManager>.Instance.DoTurnEnd(false));
         Assert.Equal(0, Singleton<LifeManager>.Instance.Balance);
     }
+
+    [Fact]
+    public void ExtremitySprintMovesTwiceAtItsOwnersTurnEndAndTurnsAtOccupiedSlots()
+    {
+        Game.NewBattle();
+        PlayableCard sprinter = Game.Place(Game.Card("Sprinter", 0, 1, ExtremitySprint.ability), 0);
+        Game.Place(Game.Card("Blocker", 0, 1), 3);
+        Game.Run(Singleton<TurnManager>.Instance.DoTurnEnd(true));
+        Assert.Equal(2, sprinter.Slot.Index);
+        Game.Run(Singleton<TurnManager>.Instance.DoTurnEnd(false));
+        Assert.Equal(2, sprinter.Slot.Index);
+        Game.Run(Singleton<TurnManager>.Instance.DoTurnEnd(true));
+        Assert.Equal(0, sprinter.Slot.Index);
+    }
+
+    [Fact]
+    public void RoarLowersOpposingAttackButNotMadeOfStoneOrAllies()
+    {
+        Game.NewBattle();
+        PlayableCard ally = Game.Place(Game.Card("Ally", 2, 1), 1);
+        PlayableCard enemy = Game.Place(Game.Card("Enemy", 2, 1), 0, player: false);
+        PlayableCard stone = Game.Place(Game.Card("Stone", 2, 1, Ability.MadeOfStone), 1, player: false);
+        Game.Place(Game.Card("Roarer", 0, 1, Roar.ability), 0);
+        Assert.Equal(new[] { 2, 1, 2 }, new[] { ally.Attack, enemy.Attack, stone.Attack });
+    }
+
+    [Fact]
+    public void MadCowDiseaseSwapsWithItsAttackerUnlessItIsMadeOfStone()
+    {
+        Game.NewBattle();
+        PlayableCard cow = Game.Place(Game.Card("Cow", 0, 5, MadCowDisease.ability), 0, player: false);
+        PlayableCard stone = Game.Place(Game.Card("Stone", 1, 1, Ability.MadeOfStone), 0);
+        Game.Run(Singleton<CombatPhaseManager>.Instance.SlotAttackSlot(stone.Slot, cow.Slot));
+        Assert.False(cow.Slot.IsPlayerSlot);
+        PlayableCard attacker = Game.Place(Game.Card("Attacker", 1, 1), 1);
+        CardSlot attackerSlot = attacker.Slot, cowSlot = cow.Slot;
+        Game.Run(Singleton<CombatPhaseManager>.Instance.SlotAttackSlot(attackerSlot, cowSlot));
+        Assert.Same(attackerSlot, cow.Slot);
+        Assert.Same(cowSlot, attacker.Slot);
+        Assert.Same(cow, attackerSlot.Card);
+        Assert.Same(attacker, cowSlot.Card);
+    }
+
+    [Fact]
+    public void UndercurrentsSurgeSubmergesTheOpposingCardUnlessItIsStinky()
+    {
+        Game.NewBattle();
+        PlayableCard target = Game.Place(Game.Card("Target", 1, 1), 0, player: false);
+        CardInfo stinkyInfo = Game.Card("Stinky", 1, 1);
+        stinkyInfo.traits.Add(Trait.Stinky);
+        PlayableCard stinky = Game.Place(stinkyInfo, 1, player: false);
+        Game.Place(Game.Card("Surge", 0, 1, UndercurrentsSurge.ability), 0);
+        Game.Place(Game.Card("Surge", 0, 1, UndercurrentsSurge.ability), 1);
+        Assert.True(target.HasAbility(Ability.Submerge));
+        Assert.False(stinky.HasAbility(Ability.Submerge));
+    }
 }
