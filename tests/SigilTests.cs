@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using DiskCardGame;
+using InscryptionAPI.Card;
 using NewCardsMod;
 using Xunit;
 
@@ -105,5 +107,65 @@ public class SigilTests
         Game.Place(Game.Card("Surge", 0, 1, UndercurrentsSurge.ability), 1);
         Assert.True(target.HasAbility(Ability.Submerge));
         Assert.False(stinky.HasAbility(Ability.Submerge));
+    }
+
+    [Fact]
+    public void HydroHunterKillsASubmergedOpposingCardAndGainsItsBoostAndSigil()
+    {
+        Game.NewBattle();
+        PlayableCard plain = Game.Place(Game.Card("Plain", 1, 1), 0, player: false);
+        PlayableCard diver = Game.Place(Game.Card("Diver", 1, 1, Ability.Submerge), 2, player: false);
+        CardInfo info = Game.Card("Hunter", 1, 1, HydroHunter.ability);
+        info.SetExtendedProperty("HydroHunter_AttackBoost", "2").SetExtendedProperty("HydroHunter_BonusSigil", "Fortified Armor");
+        PlayableCard hunter = Game.Place(info, 0);
+        Assert.True(diver.Dead);
+        Assert.False(plain.Dead);
+        Assert.Equal(3, hunter.Attack);
+        Assert.True(hunter.HasAbility(FortifiedArmor.ability));
+    }
+
+    [Fact]
+    public void HydroHunterWithNoFaceDownOrSubmergedTargetGainsNothing()
+    {
+        Game.NewBattle();
+        Game.Place(Game.Card("Plain", 1, 1), 0, player: false);
+        Assert.Equal(1, Game.Place(Game.Card("Hunter", 1, 1, HydroHunter.ability), 0).Attack);
+    }
+
+    [Fact]
+    public void CoordinationCopiesItselfToTheLeftOnlyOnce()
+    {
+        Game.NewBattle();
+        CardLoader.AllData.Add(Game.Card("Coordinated", 1, 1, Coordination.ability));
+        Game.Place(CardLoader.GetCardByName("Coordinated"), 2);
+        List<CardSlot> slots = Singleton<BoardManager>.Instance.PlayerSlotsCopy;
+        Assert.Equal("Coordinated", slots[1].Card.Info.name);
+        Assert.False(slots[1].Card.HasAbility(Coordination.ability));
+        Assert.Null(slots[0].Card);
+        Assert.Null(slots[3].Card);
+    }
+
+    [Fact]
+    public void EntangleKillsOnlyAnOpposingCardWhoseAttackIsNoHigherThanItsHealth()
+    {
+        Game.NewBattle();
+        PlayableCard strong = Game.Place(Game.Card("Strong", 3, 1), 0, player: false);
+        PlayableCard weak = Game.Place(Game.Card("Weak", 2, 1), 1, player: false);
+        Game.Place(Game.Card("Vine", 0, 2, Entangle.ability), 3);
+        Assert.False(strong.Dead);
+        Assert.True(weak.Dead);
+    }
+
+    [Fact]
+    public void ShadowKillerKillsTheOpposingCardAndTheOneQueuedThere()
+    {
+        Game.NewBattle();
+        PlayableCard opposing = Game.Place(Game.Card("Opposing", 1, 1), 2, player: false);
+        TurnManager turns = Singleton<TurnManager>.Instance;
+        Game.Run(turns.Opponent.QueueCard(Game.Card("Queued", 1, 1), opposing.Slot));
+        PlayableCard queued = turns.Opponent.Queue[0];
+        Game.Place(Game.Card("Shadow", 0, 1, ShadowKiller.ability), 2);
+        Assert.True(opposing.Dead);
+        Assert.True(queued.Dead);
     }
 }
