@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using DiskCardGame;
 using InscryptionAPI.Card;
+using InscryptionAPI.Guid;
 using NewCardsMod;
 using Xunit;
 
@@ -167,5 +168,91 @@ public class SigilTests
         Game.Place(Game.Card("Shadow", 0, 1, ShadowKiller.ability), 2);
         Assert.True(opposing.Dead);
         Assert.True(queued.Dead);
+    }
+
+    [Fact]
+    public void AnEyeForAnEyeDealsDamageTakenFromACardBackOnTheScales()
+    {
+        Game.NewBattle();
+        PlayableCard eye = Game.Place(Game.Card("Eye", 0, 5, AnEyeForAnEye.ability), 0);
+        PlayableCard enemy = Game.Place(Game.Card("Enemy", 2, 1), 0, player: false);
+        Game.Run(Singleton<CombatPhaseManager>.Instance.SlotAttackSlot(enemy.Slot, eye.Slot));
+        Assert.Equal(2, Singleton<LifeManager>.Instance.Balance);
+        Game.Run(eye.TakeDamage(1, null));
+        Assert.Equal(2, Singleton<LifeManager>.Instance.Balance);
+    }
+
+    [Fact]
+    public void HoldingTheTidesDrawsAFreeFishOrTheArcherFishWhenNoFishIsUnlocked()
+    {
+        Game.NewBattle();
+        CardInfo archer = Game.Card("SC_ArcherFish", 1, 1);
+        archer.cost = 1;
+        CardLoader.AllData.Add(archer);
+        Game.Place(Game.Card("Tides", 0, 1, HoldingTheTides.ability), 0);
+        CardInfo trout = Game.Card("Trout", 1, 1);
+        trout.cost = 2;
+        trout.tribes.Add(GuidManager.GetEnumValue<Tribe>("NK", "Fish"));
+        trout.metaCategories.Add(CardMetaCategory.ChoiceNode);
+        CardLoader.AllData.Add(trout);
+        Game.Place(Game.Card("Tides", 0, 1, HoldingTheTides.ability), 1);
+        CardLoader.AllData.Remove(trout);
+        List<PlayableCard> hand = Singleton<PlayerHand>.Instance.CardsInHand;
+        Assert.Equal(new[] { "SC_ArcherFish", "Trout" }, hand.ConvertAll(c => c.Info.name));
+        Assert.All(hand, c => Assert.Equal(0, c.Info.BloodCost));
+    }
+
+    [Fact]
+    public void AllyCreatesTheNamedCardOrASquirrelInAnEmptySlot()
+    {
+        Game.NewBattle();
+        CardLoader.AllData.Add(Game.Card("Squirrel", 0, 1));
+        CardLoader.AllData.Add(Game.Card("Wolf", 3, 2));
+        Game.Place(Game.Card("Caller", 0, 1, Ally.ability), 0);
+        CardInfo named = Game.Card("Caller", 0, 1, Ally.ability).SetExtendedProperty("CustomAllyCreation", "Wolf");
+        Game.Place(named, 2);
+        List<CardSlot> slots = Singleton<BoardManager>.Instance.PlayerSlotsCopy;
+        Assert.Equal("Squirrel", slots[1].Card.Info.name);
+        Assert.Equal("Wolf", slots[3].Card.Info.name);
+    }
+
+    [Fact]
+    public void FrenziedRoarPowerGivesAChosenOwnCardOneAttackAtThePlayersUpkeep()
+    {
+        Game.NewBattle();
+        PlayableCard frenzied = Game.Place(Game.Card("Frenzied", 1, 1, FrenziedRoarPower.ability), 0);
+        TurnManager turns = Singleton<TurnManager>.Instance;
+        Game.Run(turns.DoUpkeepPhase(false));
+        Assert.Equal(1, frenzied.Attack);
+        Game.Run(turns.DoUpkeepPhase(true));
+        Game.Run(turns.DoUpkeepPhase(true));
+        Assert.Equal(3, frenzied.Attack);
+    }
+
+    [Fact]
+    public void SwamperBlocksDamageOnOddTurnsAndDoesNotAttackOnEvenTurns()
+    {
+        Game.NewBattle();
+        PlayableCard swamper = Game.Place(Game.Card("Swamper", 1, 3, Swamper.ability), 0);
+        PlayableCard enemy = Game.Place(Game.Card("Enemy", 1, 5), 0, player: false);
+        CombatPhaseManager combat = Singleton<CombatPhaseManager>.Instance;
+        Singleton<TurnManager>.Instance.TurnNumber = 1;
+        Game.Run(combat.SlotAttackSlots(false));
+        Game.Run(combat.SlotAttackSlots(true));
+        Assert.Equal(new[] { 3, 4 }, new[] { swamper.Health, enemy.Health });
+        Singleton<TurnManager>.Instance.TurnNumber = 2;
+        Game.Run(combat.SlotAttackSlots(false));
+        Game.Run(combat.SlotAttackSlots(true));
+        Assert.Equal(new[] { 2, 4 }, new[] { swamper.Health, enemy.Health });
+    }
+
+    [Fact]
+    public void BloodGuzzlerGainsHealthEqualToTheDamageItDeals()
+    {
+        Game.NewBattle();
+        PlayableCard guzzler = Game.Place(Game.Card("Guzzler", 2, 1, BloodGuzzler.ability), 0);
+        PlayableCard enemy = Game.Place(Game.Card("Enemy", 0, 5), 0, player: false);
+        Game.Run(Singleton<CombatPhaseManager>.Instance.SlotAttackSlot(guzzler.Slot, enemy.Slot));
+        Assert.Equal(3, guzzler.Health);
     }
 }
