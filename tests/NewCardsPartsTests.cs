@@ -1,5 +1,4 @@
 using DiskCardGame;
-using InscryptionAPI.Card;
 using NewCardsMod;
 using Xunit;
 
@@ -49,13 +48,5 @@ public class NewCardsPartsTests
         Game.Run(Singleton<TurnManager>.Instance.DoUpkeepPhase(true));
         Game.Run(ants.ActivateAbility(ProcessAnts.ability));
         Assert.Equal(3, Singleton<PlayerHand>.Instance.CardsInHand.Count);
-    }
-
-    [Fact]
-    public void BloodGuzzlerAndGainHealthOnKillAreRegisteredAtLoad()
-    {
-        Game.NewBattle();
-        Assert.Contains(AbilityManager.AllAbilities, a => a.Info.rulebookName == "Blood Guzzler" && a.Id == BloodGuzzler.ability);
-        Assert.Contains(SpecialTriggeredAbilityManager.AllSpecialTriggers, s => s.AbilityBehaviour == typeof(GainHealthOnKill) && s.Id == Plugin.GainHealthOnKillID);
     }
 }

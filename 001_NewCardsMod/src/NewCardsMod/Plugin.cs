@@ -1,7 +1,7 @@
 /*
  * Registers the mod's sigils, special abilities and challenges with InscryptionAPI when BepInEx
  * loads it, and patches game methods with Harmony. Awake adds three starter-deck challenges,
- * applies every Harmony patch class in the assembly, then registers the sigils, four special
+ * applies every Harmony patch class in the assembly, then registers the sigils, five special
  * abilities and the tiger challenge, storing each id the API hands back in a static field. When a
  * run's intro runs, each starter patch checks whether its challenge is active, adds an externally
  * registered sigil to the starter deck and shows the challenge's activation. When
