@@ -254,5 +254,9 @@ public class SigilTests
         PlayableCard enemy = Game.Place(Game.Card("Enemy", 0, 5), 0, player: false);
         Game.Run(Singleton<CombatPhaseManager>.Instance.SlotAttackSlot(guzzler.Slot, enemy.Slot));
         Assert.Equal(3, guzzler.Health);
+        PlayableCard swamper = Game.Place(Game.Card("Swamper", 0, 4, Swamper.ability), 1, player: false);
+        Singleton<TurnManager>.Instance.TurnNumber = 1;
+        Game.Run(Singleton<CombatPhaseManager>.Instance.SlotAttackSlot(guzzler.Slot, swamper.Slot));
+        Assert.Equal(new[] { 3, 4 }, new[] { guzzler.Health, swamper.Health });
     }
 }

@@ -288,8 +288,10 @@ namespace DiskCardGame
             else
             {
                 PlayableCard target = opposingSlot.Card;
+                int healthBefore = target.Health;
                 yield return target.TakeDamage(damage, attacker);
-                yield return GlobalTriggerHandler.Trigger(new[] { attacker }, r => r.RespondsToDealDamage(damage, target), r => r.OnDealDamage(damage, target));
+                if (!target.Dead && target.Health == healthBefore) yield return ShowCardBlocked(target);
+                else yield return GlobalTriggerHandler.Trigger(new[] { attacker }, r => r.RespondsToDealDamage(damage, target), r => r.OnDealDamage(damage, target));
             }
         }
     }
