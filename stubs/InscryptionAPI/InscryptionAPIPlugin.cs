@@ -60,12 +60,14 @@ namespace InscryptionAPI
             private static void Postfix(PlayableCard __instance, ref List<CardSlot> __result)
             {
                 CardSlot defaultSlot = __instance.Slot?.opposingSlot;
+                List<CardSlot> original = new List<CardSlot>(__result), added = new List<CardSlot>();
                 foreach (IGetOpposingSlots receiver in __instance.GetComponents<IGetOpposingSlots>())
                 {
                     if (!receiver.RespondsToGetOpposingSlots()) continue;
-                    __result = receiver.GetOpposingSlots(__result, new List<CardSlot>());
+                    added.AddRange(receiver.GetOpposingSlots(original, new List<CardSlot>(added)));
                     if (receiver.RemoveDefaultAttackSlot()) __result.Remove(defaultSlot);
                 }
+                __result.AddRange(added);
             }
         }
     }

@@ -43,8 +43,8 @@ namespace NewCardsMod
 
             yield return base.PreSuccessfulTriggerSequence();
 
-            // The side flag is the negation of whether this card belongs to the opponent.
-            bool targetIsOpponentSide = !base.Card.OpponentCard;
+            // The side flag is whether this card belongs to the opponent, so the attacker's side takes the damage.
+            bool targetIsOpponentSide = base.Card.OpponentCard;
 
             yield return Singleton<LifeManager>.Instance.ShowDamageSequence(
                 D,

@@ -23,18 +23,18 @@ namespace NewCardsMod {
             var toLeft = BoardManager.Instance.GetAdjacent(Card.Slot, true);
             var hasCardToLeft = toLeft != null && toLeft.Card != null;
             if (hasCardToLeft) {
-                toLeft.Card.TemporaryMods.Add(new CardModificationInfo(0, 1));
+                toLeft.Card.AddTemporaryMod(new CardModificationInfo(0, 1));
             }
 
             var toRight = BoardManager.Instance.GetAdjacent(Card.Slot, false);
             var hasCardToRight = toRight != null && toRight.Card != null;
             if (hasCardToRight) {
-                toRight.Card.TemporaryMods.Add(new CardModificationInfo(0, 1));
+                toRight.Card.AddTemporaryMod(new CardModificationInfo(0, 1));
             }
 
             // Each qualifying kill adds +1 health to this card and each occupied neighbour as
             // temporary mods, so repeated kills stack.
-            Card.TemporaryMods.Add(new CardModificationInfo(0, 1));
+            Card.AddTemporaryMod(new CardModificationInfo(0, 1));
             yield return LearnAbility(0.25f);
         }
     }

@@ -47,7 +47,7 @@ namespace NewCardsMod
 				{
 					// CardModificationInfo(0,1) means zero attack and one health, so each
 					// neighbour gains exactly one health per kill.
-					toLeft.Card.TemporaryMods.Add(new CardModificationInfo(0,1));
+					toLeft.Card.AddTemporaryMod(new CardModificationInfo(0,1));
 				}
 			}
 
@@ -57,11 +57,11 @@ namespace NewCardsMod
 				bool flag2 = toRight !=null && toRight.Card !=null;
 				if(flag2)
 				{
-					toRight.Card.TemporaryMods.Add(new CardModificationInfo(0,1));
+					toRight.Card.AddTemporaryMod(new CardModificationInfo(0,1));
 				}
 			}
             // The holder gets its own +1 after its neighbours; two kills leave it with +2 health.
-            base.Card.TemporaryMods.Add(new CardModificationInfo(0,1));
+            base.Card.AddTemporaryMod(new CardModificationInfo(0,1));
 			yield return base.LearnAbility(0.25f);
 			yield break;
 		}

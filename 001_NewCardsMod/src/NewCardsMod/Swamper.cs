@@ -2,7 +2,7 @@
  * Uses the parity of the turn number both to block damage and to set attack targets.
  * OnModifyDamageTaken returns 0 with a negation animation on odd turns and passes damage through
  * unchanged on even turns. GetOpposingSlots returns the original slots on odd turns and an empty
- * list on even turns. RemoveDefaultAttackSlot keeps the default slot in both cases.
+ * list on even turns. RemoveDefaultAttackSlot drops the default slot on odd turns, so each turn hits it once.
  */
 using System.Collections.Generic;
 using APIPlugin;
@@ -68,7 +68,7 @@ namespace NewCardsMod
 			return originalSlots;
 		}
 
-		// Keep the default attack slot.
-		public bool RemoveDefaultAttackSlot() => false;
+		// Drop the default attack slot on odd turns, where the original slots are returned.
+		public bool RemoveDefaultAttackSlot() => IsOddTurn;
     }
 }
