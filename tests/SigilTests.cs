@@ -230,7 +230,7 @@ public class SigilTests
     }
 
     [Fact]
-    public void SwamperBlocksDamageOnOddTurnsAndHitsItsSlotOncePerTurn()
+    public void SwamperBlocksDamageOnOddTurnsAndHitsItsSlotOnceOnOddTurnsOnly()
     {
         Game.NewBattle();
         PlayableCard swamper = Game.Place(Game.Card("Swamper", 1, 3, Swamper.ability), 0);
@@ -243,7 +243,7 @@ public class SigilTests
         Singleton<TurnManager>.Instance.TurnNumber = 2;
         Game.Run(combat.SlotAttackSlots(false));
         Game.Run(combat.SlotAttackSlots(true));
-        Assert.Equal(new[] { 2, 3 }, new[] { swamper.Health, enemy.Health });
+        Assert.Equal(new[] { 2, 4 }, new[] { swamper.Health, enemy.Health });
     }
 
     [Fact]

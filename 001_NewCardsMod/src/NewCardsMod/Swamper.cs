@@ -2,7 +2,8 @@
  * Uses the parity of the turn number both to block damage and to set attack targets.
  * OnModifyDamageTaken returns 0 with a negation animation on odd turns and passes damage through
  * unchanged on even turns. GetOpposingSlots returns the original slots on odd turns and an empty
- * list on even turns. RemoveDefaultAttackSlot drops the default slot on odd turns, so each turn hits it once.
+ * list on even turns. RemoveDefaultAttackSlot always drops the default slot, so an odd turn hits it once
+ * and an even turn attacks nothing.
  */
 using System.Collections.Generic;
 using APIPlugin;
@@ -60,7 +61,7 @@ namespace NewCardsMod
 		{
 			if (!IsOddTurn)
 			{
-				// On even turns, add no extra slots
+				// On even turns, attack no slot
 				return new List<CardSlot>();
 			}
 			
@@ -68,7 +69,7 @@ namespace NewCardsMod
 			return originalSlots;
 		}
 
-		// Drop the default attack slot on odd turns, where the original slots are returned.
-		public bool RemoveDefaultAttackSlot() => IsOddTurn;
+		// Always drop the default attack slot: odd turns return the original slots, even turns none.
+		public bool RemoveDefaultAttackSlot() => true;
     }
 }
