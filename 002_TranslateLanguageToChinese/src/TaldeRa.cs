@@ -7,7 +7,7 @@ public class TaldeRa
 {
 	public static void RegisterTranslations()
 	{
-		Debug.Log((object)"Registering Tanslations for TaldeRa Mod");
+		Debug.Log("Registering Tanslations for TaldeRa Mod");
 		string GUID = "DalvaVan.inscryption.TaldeRa";
 
 		LocalizationManager.Translate(GUID, null, "Super Squirrel", "超级松鼠", Language.ChineseSimplified);

@@ -42,8 +42,7 @@ namespace NewCardsMod
 			if ((Singleton<BoardManager>.Instance.GetAdjacent(base.Card.Slot, true) != null))
 			{ //让BM检测左边有没有卡
 				CardSlot toLeft = Singleton<BoardManager>.Instance.GetAdjacent(base.Card.Slot, true);
-				bool flag = toLeft !=null && toLeft.Card !=null;
-				if(flag)
+				if(toLeft !=null && toLeft.Card !=null)
 				{
 					// CardModificationInfo(0,1) means zero attack and one health, so each
 					// neighbour gains exactly one health per kill.
@@ -54,8 +53,7 @@ namespace NewCardsMod
 			if ((Singleton<BoardManager>.Instance.GetAdjacent(base.Card.Slot, false) != null))
 			{ //检测右边有卡没有
 				CardSlot toRight = Singleton<BoardManager>.Instance.GetAdjacent(base.Card.Slot, false);
-				bool flag2 = toRight !=null && toRight.Card !=null;
-				if(flag2)
+				if(toRight !=null && toRight.Card !=null)
 				{
 					toRight.Card.AddTemporaryMod(new CardModificationInfo(0,1));
 				}

@@ -18,33 +18,33 @@ namespace GALBEFENNewCardsMod.Utils
         public static CardModificationInfo CondenseMods(this PlayableCard card,
             List<Ability> excludedAbilities = null, bool sigilsOnly = false)
         {
-            CardModificationInfo cardModificationInfo = new CardModificationInfo();
-            foreach (CardModificationInfo cardModificationInfo2 in card.TemporaryMods)
+            CardModificationInfo condensed = new CardModificationInfo();
+            foreach (CardModificationInfo mod in card.TemporaryMods)
             {
-                if (cardModificationInfo2.nonCopyable) continue;
-                foreach (Ability ability in cardModificationInfo2.abilities)
+                if (mod.nonCopyable) continue;
+                foreach (Ability ability in mod.abilities)
                     if (excludedAbilities == null || !excludedAbilities.Contains(ability))
-                        cardModificationInfo.abilities.Add(ability);
+                        condensed.abilities.Add(ability);
                 if (!sigilsOnly)
                 {
-                    cardModificationInfo.attackAdjustment += cardModificationInfo2.attackAdjustment;
-                    cardModificationInfo.healthAdjustment += cardModificationInfo2.healthAdjustment;
+                    condensed.attackAdjustment += mod.attackAdjustment;
+                    condensed.healthAdjustment += mod.healthAdjustment;
                 }
             }
             // Abilities from this pass are appended after those from the temporary mods.
-            foreach (CardModificationInfo cardModificationInfo2 in ((Card)card).Info.Mods)
+            foreach (CardModificationInfo mod in card.Info.Mods)
             {
-                if (cardModificationInfo2.nonCopyable) continue;
-                foreach (Ability ability in cardModificationInfo2.abilities)
+                if (mod.nonCopyable) continue;
+                foreach (Ability ability in mod.abilities)
                     if (excludedAbilities == null || !excludedAbilities.Contains(ability))
-                        cardModificationInfo.abilities.Add(ability);
+                        condensed.abilities.Add(ability);
                 if (!sigilsOnly)
                 {
-                    cardModificationInfo.attackAdjustment += cardModificationInfo2.attackAdjustment;
-                    cardModificationInfo.healthAdjustment += cardModificationInfo2.healthAdjustment;
+                    condensed.attackAdjustment += mod.attackAdjustment;
+                    condensed.healthAdjustment += mod.healthAdjustment;
                 }
             }
-            return cardModificationInfo;
+            return condensed;
         }
     }
 }
